@@ -10,8 +10,9 @@ using Xunit;
 
 namespace ELBENIX.BOLIB.Tests
 {
-    public class ClassesTests
+    public class ClassesTests : IDisposable
     {
+        private readonly string _File = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sdf");
         private readonly SqlCeConnection _Connection;
 
         /// <summary>
@@ -19,8 +20,7 @@ namespace ELBENIX.BOLIB.Tests
         /// </summary>
         public ClassesTests()
         {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sdf");
-            _Connection = new SqlCeConnection("Data Source=" + file);
+            _Connection = new SqlCeConnection("Data Source=" + _File);
             _Connection.Open();
             Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "elbenix.sql")));
             Execute("INSERT INTO classes (classnum, test, rv, date) VALUES (@classnum, @test, 1, @date)",
@@ -28,6 +28,12 @@ namespace ELBENIX.BOLIB.Tests
             Execute("INSERT INTO classes (classnum, test, rv, date) VALUES (@classnum, @test, 1, @date)",
                 102, "Biology", new DateTime(2026, 9, 2));
             DataSources.Add("sqlce", _Connection);
+        }
+
+        public void Dispose()
+        {
+            _Connection.Dispose();
+            File.Delete(_File);
         }
 
         private object Execute(string sql, params object[] values)
