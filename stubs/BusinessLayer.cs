@@ -274,13 +274,24 @@ namespace MicroFour.StrataFrame.Business
             }
         }
 
+        /// <summary>
+        /// The fields that inserts and updates write: all but the primary key.
+        /// </summary>
+        private List<string> NonKeyFields
+        {
+            get
+            {
+                return AllFieldsList.Where(field => !PrimaryKeyFields.Contains(field)).ToList();
+            }
+        }
+
         private void Insert(DbConnection connection, DataRow row)
         {
             if (UsesRowVersion)
             {
                 row[RowVersionOrTimestampColumn] = 1;
             }
-            List<string> fields = AllFieldsList.Where(field => !PrimaryKeyFields.Contains(field)).ToList();
+            List<string> fields = NonKeyFields;
             DbCommand command = connection.CreateCommand();
             command.CommandText = string.Format("INSERT INTO [{0}] ({1}) VALUES ({2})", TableName,
                 string.Join(", ", fields.Select(field => "[" + field + "]")),
@@ -297,7 +308,7 @@ namespace MicroFour.StrataFrame.Business
 
         private void Update(DbConnection connection, DataRow row)
         {
-            List<string> fields = AllFieldsList.Where(field => !PrimaryKeyFields.Contains(field)).ToList();
+            List<string> fields = NonKeyFields;
             DbCommand command = connection.CreateCommand();
             string where = string.Join(" AND ", PrimaryKeyFields.Select(field => "[" + field + "] = @key_" + field));
             foreach (string field in PrimaryKeyFields)
