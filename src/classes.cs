@@ -707,8 +707,8 @@ namespace ELBENIX.BOLIB
 		/// </summary>
 		private void AddHandlers()
 		{
-			this.CheckRulesOnCurrentRow += new BusinessLayer.CheckRulesOnCurrentRowEventHandler(this.TESTBO_CheckRulesOnCurrentRow);
-			this.SetDefaultValues += new BusinessLayer.SetDefaultValuesEventHandler(this.TESTBO_SetDefaultValues);
+			this.CheckRulesOnCurrentRow += new BusinessLayer.CheckRulesOnCurrentRowEventHandler(this.classes_CheckRulesOnCurrentRow);
+			this.SetDefaultValues += new BusinessLayer.SetDefaultValuesEventHandler(this.classes_SetDefaultValues);
 		}
 		
 		public void FillAllClasses()
@@ -719,11 +719,11 @@ namespace ELBENIX.BOLIB
 			FillDataTable(command);
 		}
 		
-		private void TESTBO_CheckRulesOnCurrentRow(CheckRulesEventArgs e)
+		private void classes_CheckRulesOnCurrentRow(CheckRulesEventArgs e)
 		{
 		}
 		
-		private void TESTBO_SetDefaultValues()
+		private void classes_SetDefaultValues()
 		{
 		}
 
