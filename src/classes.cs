@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Data;
+using System.Data.OleDb;
 using System.Runtime.Serialization;
 using Microsoft.VisualBasic.CompilerServices;
 using MicroFour.StrataFrame;
@@ -435,11 +436,11 @@ namespace ELBENIX.BOLIB
 			_FieldLengths.Add("date", 0);
 			
 			_FieldNativeDbTypes = new Dictionary<string, int>(5);
-			_FieldNativeDbTypes.Add("primekey", 3);
-			_FieldNativeDbTypes.Add("classnum", 3);
-			_FieldNativeDbTypes.Add("test", 202);
-			_FieldNativeDbTypes.Add("rv", 3);
-			_FieldNativeDbTypes.Add("date", 135);
+			_FieldNativeDbTypes.Add("primekey", (int)OleDbType.Integer);
+			_FieldNativeDbTypes.Add("classnum", (int)OleDbType.Integer);
+			_FieldNativeDbTypes.Add("test", (int)OleDbType.VarWChar);
+			_FieldNativeDbTypes.Add("rv", (int)OleDbType.Integer);
+			_FieldNativeDbTypes.Add("date", (int)OleDbType.DBTimeStamp);
 			
 			// This dictionary is left empty, so no field has a permission key in this table.
 			_FieldPermissionKeys = new Dictionary<string, string>(5);
