@@ -456,9 +456,9 @@ namespace ELBENIX.BOLIB
 			// every later read returns true.
 			get
 			{
-				bool AreCustomDescriptorsEvaluated = _AreCustomDescriptorsEvaluated;
+				bool wasEvaluated = _AreCustomDescriptorsEvaluated;
 				_AreCustomDescriptorsEvaluated = true;
-				return AreCustomDescriptorsEvaluated;
+				return wasEvaluated;
 			}
 			
 		}
